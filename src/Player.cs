@@ -70,6 +70,15 @@ public class Player : MonoBehaviour
 		livesText.text = "x" + livesCounter;
 		_scoreManager = ScoreManager.getInstance();
 
+		//Register in the score manager's slot for this playerNum
+		if (playerNum == 0)
+			ScoreManager.p1 = this;
+		else if (playerNum == 1)
+			ScoreManager.p2 = this;
+		else if (playerNum == 2)
+			ScoreManager.p3 = this;
+		else if (playerNum == 3)
+			ScoreManager.p4 = this;
 	}
 
 	#region Event Listeners

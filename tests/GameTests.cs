@@ -188,4 +188,41 @@ public class GameTests
 			Assert.Contains(level == "LavaLevel" ? "P2 3.00,9.75 x4" : "P2 6.00,9.75 x4", shown);
 		}
 	}
+
+	[Fact]
+	public void LastPlayerWithLivesWinsTheMatch()
+	{
+		Host.Load("ForestLevel");
+		GameObject p2 = GameObject.sceneObjects.Find(item => item.name == "P2");
+		string shown = null;
+		for (int i = 0; i < 2000 && p2.activeSelf; i++)
+			shown = Host.Frame("-|R");
+		Assert.False(p2.activeSelf);
+		Assert.Equal("player1", ScoreManager.winner);
+		Assert.Equal("WinnerScreen | player1", shown);
+	}
+
+	[Fact]
+	public void CheckForWinNeedsOnePlayerLeftOfTwoOrMore()
+	{
+		Host.Load("ForestLevel");
+		Player[] players = { ScoreManager.p1, ScoreManager.p2, ScoreManager.p3, ScoreManager.p4 };
+		for (int count = 3; count <= 4; count++)
+		{
+			Host.Frame(count == 3 ? "-|-|-" : "-|-|-|-");
+			for (int winner = 0; winner < count; winner++)
+			{
+				for (int i = 0; i < count; i++)
+					players[i].livesCounter = i == winner ? 1 : 0;
+				Assert.True(ScoreManager.getInstance().checkForWin());
+				Assert.Equal("player" + (winner + 1), ScoreManager.winner);
+			}
+			players[0].livesCounter = 1;
+			Assert.False(ScoreManager.getInstance().checkForWin());
+		}
+
+		Host.Frame("-");
+		players[1].livesCounter = 0;
+		Assert.False(ScoreManager.getInstance().checkForWin());
+	}
 }
