@@ -398,7 +398,7 @@ public class Player : MonoBehaviour
 			}
 
 			//Press Action3 to unstun
-			if (inputDevice.Action3.WasPressed)
+			if (isKnockedOut && inputDevice.Action3.WasPressed)
 			{
 				_stunCounter++;
 			}
@@ -411,6 +411,9 @@ public class Player : MonoBehaviour
 				// knockouts take longer to escape.
 				stunCount += 5;
 				isKnockedOut = false;
+				//Recovering while carried lets go of the carrier
+				pickedUp = false;
+				parentObj = null;
 			}
 
 

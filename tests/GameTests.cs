@@ -159,20 +159,28 @@ public class GameTests
 		Run("-|-", 40);
 		foreach (int presses in new int[] { 5, 10 })
 		{
+			//P1 carries P2 while P2 mashes Action3
 			for (int i = 1; i < presses; i++)
 			{
-				Host.Frame("-|A3");
-				Host.Frame("-|-");
+				Host.Frame("A3|A3");
+				Host.Frame("A3|-");
 			}
 			Assert.True(Find("P2").isKnockedOut);
-			Host.Frame("-|A3");
+			Host.Frame("A3|A3");
 			Assert.False(Find("P2").isKnockedOut);
 
-			//P1 jumps off P2 and dives on it again
+			//Presses while not knocked out count for nothing
+			for (int i = 1; i < 5; i++)
+			{
+				Host.Frame("-|-");
+				Host.Frame("-|A3");
+			}
+
+			//P1 jumps off P2 and dives on it again; P2 falls where it is, no longer carried
 			Host.Frame("A1|-");
 			Run("-|-", 20);
 			Host.Frame("A2|-");
-			Run("-|-", 40);
+			Assert.Contains("P2 2.63,0.50 x5 Knockout knocked-out", Run("-|-", 40));
 		}
 	}
 
